@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using Serilog;
+
+namespace Plugin.SailPlay
+{
+	public static class Main
+	{
+		private static string projectName;
+
+		public static void Run(Stack<IDisposable> subscriptions, string projectName, string releaseType, string releaseVersion)
+		{
+			Main.projectName = projectName;
+			Log.Information("SailPlay runs: project:{ProjectName}, version:{ReleaseVersion}, env:{ReleaseType}, terminal:{TerminalName}", projectName, releaseVersion, releaseType, PluginContext.Operations.GetHostTerminal().Name);
+		}
+
+		public static void Stop()
+		{
+			Log.Information("SailPlay stopped: project:{ProjectName}", projectName);
+		}
+	}
+}
