@@ -31,8 +31,9 @@ namespace Resto.Front.Api
 
 		private void Write(string level, string message)
 		{
-			Lines.Add(level + " " + message);
-			Console.WriteLine(level + " " + message);
+			var line = level + " " + message;
+			Lines.Add(line);
+			Console.WriteLine(line);
 		}
 	}
 

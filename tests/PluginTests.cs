@@ -26,7 +26,7 @@ public class PluginTests
 		Assert.Equal(new[] { "INFO SailPlay runs: project:\"iiko-sailplay\", version:\"10.12.6\", env:\"dev\", terminal:\"Front 1\"", "WARN Start project:\"iiko-sailplay\", version:\"10.12.6\", env:\"dev\"" }, log.Lines);
 		Assert.NotEqual(SentryId.Empty, SentrySdk.LastEventId);
 		plugin.Dispose();
-		Assert.Equal(new[] { "INFO SailPlay stopped: project:\"iiko-sailplay\"", "INFO Plugin stopped." }, log.Lines.GetRange(2, 2));
+		Assert.Equal(new[] { "INFO SailPlay stopped: project:\"iiko-sailplay\"", "INFO Plugin stopped." }, log.Lines.GetRange(2, log.Lines.Count - 2));
 	}
 
 	[Fact]
